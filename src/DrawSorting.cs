@@ -26,7 +26,7 @@ public class DrawSorting : MonoBehaviour
         }
         // Lower objects draw in front: y = -2.5 gives order 250, y = -1 gives 100; Abs mirrors
         // positive y the same way.
-        sortingLayer = (int)Mathf.Abs(transform.position.y * 100);
+        sortingLayer = (int)Mathf.Abs(pos.y * 100);
         GetComponent<SpriteRenderer>().sortingOrder = sortingLayer;
     }
 }

@@ -320,6 +320,18 @@ public class GameTests
     }
 
     [Fact]
+    public void SortingOrderFollowsTheFeetThenTheObject()
+    {
+        Play("Brother", "Sister");
+        GameObject statue = Statue(0, -1);
+        Program.Command("wait 0.04");
+        Assert.Equal(250, statue.GetComponent<SpriteRenderer>().sortingOrder);
+        UnityEngine.Object.Destroy(statue.transform.GetChild(1).gameObject);
+        Program.Command("wait 0.04");
+        Assert.Equal(100, statue.GetComponent<SpriteRenderer>().sortingOrder);
+    }
+
+    [Fact]
     public void MarkerStartsAtTheCursorAndMovesThereOnFWithinItsBounds()
     {
         Play();
