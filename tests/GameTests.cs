@@ -262,13 +262,19 @@ public class GameTests
         Assert.True(spawner.bigBois);
     }
 
-    [Fact]
-    public void ShopSellsUpgradesForTheScoreAndDoneRaisesPrices()
+    // A one-second first wave ends before the first statue comes, so the shop opens with a score of 100.
+    static void OpenFirstShop()
     {
         Play();
         Find<WaveHandler>("Wave Handler").waveTime = 1;
         Program.Command("wait 0.02");
         Until(() => GameObject.Find("Shop Panel"));
+    }
+
+    [Fact]
+    public void ShopSellsUpgradesForTheScoreAndDoneRaisesPrices()
+    {
+        OpenFirstShop();
         Assert.Equal(100, Score);
         Program.Command("button Player");
         Assert.Equal(4, Find<PlayerAttack>("Player").damage);
@@ -284,10 +290,7 @@ public class GameTests
     [Fact]
     public void ShopRefusesCappedAndUncoveredUpgrades()
     {
-        Play();
-        Find<WaveHandler>("Wave Handler").waveTime = 1;
-        Program.Command("wait 0.02");
-        Until(() => GameObject.Find("Shop Panel"));
+        OpenFirstShop();
         Shoot brother = Find<Shoot>("Brother");
         for (int press = 0; press < 3; press++)
         {
