@@ -42,8 +42,12 @@ public class Attack : MonoBehaviour
     {
         // attackSeconds is an int, so the delay between hits is whole seconds only.
         yield return new WaitForSeconds(attackSeconds);
-        swingSound.Play();
-        target.GetComponent<Health>().DoDamage(damage);
+        // The castle may have fallen during the wait.
+        if (target)
+        {
+            swingSound.Play();
+            target.GetComponent<Health>().DoDamage(damage);
+        }
         isAttacking = false;
     }
 }

@@ -36,8 +36,8 @@ public class Shoot : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // -1 means no target was found on the last scan.
-        if(possibleTargetIndex != -1) 
+        // -1 means no target was found on the last scan; the target may since have been destroyed.
+        if(possibleTargetIndex != -1 && possibleTargets[possibleTargetIndex]) 
             Debug.DrawLine(transform.position, possibleTargets[possibleTargetIndex].transform.position, Color.cyan);
     
     }
@@ -93,7 +93,7 @@ public class Shoot : MonoBehaviour
             GameObject possibleTarget = possibleTargets[possibleTargetIndex];
             spawnFireBall.GetComponent<FireBall>().target = possibleTarget.transform.position;
             // Big enemies are aimed 2 units lower.
-            if (isBigBoi)
+            if (possibleTarget.GetComponent<EnemyMovement>().bigBoi)
             {
                 spawnFireBall.GetComponent<FireBall>().target += new Vector2(0, -2);
             }

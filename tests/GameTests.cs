@@ -140,7 +140,10 @@ public class GameTests
         Assert.Equal(0.98f, Find<Slider>("Castle Health").value, 0.001f);
 
         UnityEngine.Object.Destroy(GameObject.Find("Castle"));
-        Program.Command("wait 6");
+        statue.GetComponent<AudioSource>().isPlaying = false;
+        Program.Command("wait 1.5");
+        Assert.False(statue.GetComponent<AudioSource>().isPlaying);
+        Program.Command("wait 4.5");
         Assert.False(statue);
     }
 
@@ -223,6 +226,8 @@ public class GameTests
         Play("Brother");
         Program.Command("wait 0.02");
         GameObject target = Statue(0, -3), near = Statue(-0.5f, -3), far = Statue(-4, -3);
+        // Scanned last and out of range, a big statue leaves the aim alone.
+        Statue(-8, 0, true);
         Program.Command("wait 0.1");
         GameObject potion = GameObject.Find("Potion");
         Program.Command("wait 1.4");
