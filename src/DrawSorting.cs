@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class DrawSorting : MonoBehaviour
 {
-    private int sortingLayer;
+    private int sortingOrder;
     GameObject actualPos;
     // Start is called before the first frame update
     void Start()
     {
-        sortingLayer = 0;
+        sortingOrder = 0;
         // Expects at least two children; GetChild(1) throws otherwise.
         actualPos = transform.GetChild(1).gameObject;
     }
@@ -18,15 +18,15 @@ public class DrawSorting : MonoBehaviour
         Vector2 pos;
         if(actualPos)
         {
-            pos = (Vector2)actualPos.transform.position;
+            pos = actualPos.transform.position;
         }
         else
         {
-            pos = (Vector2)transform.position;
+            pos = transform.position;
         }
         // Lower objects draw in front: y = -2.5 gives order 250, y = -1 gives 100; Abs mirrors
         // positive y the same way.
-        sortingLayer = (int)Mathf.Abs(pos.y * 100);
-        GetComponent<SpriteRenderer>().sortingOrder = sortingLayer;
+        sortingOrder = (int)Mathf.Abs(pos.y * 100);
+        GetComponent<SpriteRenderer>().sortingOrder = sortingOrder;
     }
 }
