@@ -46,7 +46,7 @@ public class FireBall : MonoBehaviour
                 {
                     // Only checks distance in the x/y plane; each enemy under the "Enemies" parent
                     // within aoeRange is hit.
-                    if(Vector2.Distance((Vector2)targets.GetChild(i).transform.position, (Vector2)transform.position) < aoeRange)
+                    if(Vector2.Distance(targets.GetChild(i).position, transform.position) < aoeRange)
                     {
                         targets.GetChild(i).GetComponent<Health>().DoDamage(damage);
                     }
@@ -64,7 +64,7 @@ public class FireBall : MonoBehaviour
             if(!isAoe)
             {
                 fireSound.Play();
-                Destroy(transform.gameObject);
+                Destroy(gameObject);
             }
         }
     }
@@ -80,12 +80,12 @@ public class FireBall : MonoBehaviour
             collision.gameObject.GetComponent<Health>().DoDamage(damage);
         }
         fireSound.Play();
-        Destroy(transform.gameObject);
+        Destroy(gameObject);
     }
 
     IEnumerator WaitBeforeDestroy()
     {
         yield return new WaitForSeconds(1 );
-        Destroy(transform.gameObject);
+        Destroy(gameObject);
     }
 }

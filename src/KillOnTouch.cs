@@ -5,6 +5,6 @@ public class KillOnTouch : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         // Destroys whatever enters this trigger, of any kind.
-        Destroy(collision.transform.gameObject);
+        Destroy(collision.gameObject);
     }
 }
