@@ -23,7 +23,7 @@ public class GameController : MonoBehaviour
     void Start()
     {
         score = 0;
-        scoreText.text = "Score: " + 0;
+        scoreText.text = "Score: " + score;
         castleDead = false;
         haveWon = false;
         overText.text = "";
