@@ -44,7 +44,7 @@ public class RandomizePosition : MonoBehaviour
         }
     }
 
-    IEnumerator MoveyMoveMove()
+    IEnumerator WaitThenChangePosition()
     {
         yield return new WaitForSeconds(shootyshootyshootshootshotttyhtoth.shootinterval);
         changeposition();
